@@ -94,7 +94,7 @@ public class InventoryManager : MonoBehaviour
     private const string ITEMS_DATA_SAVE_KEY = "items-saved-data";
 
     private const string INVENTORY_CONFIG_LOCAL_FILENAME = "inventory-config";
-    private const string INVENTORY_CONFIG_URL = "https://drive.google.com/uc?export=download&id=YOUR_FILE_ID";
+    [SerializeField] private string inventoryConfigUrl = "https://drive.google.com/uc?export=download&id=YOUR_FILE_ID";
     
     private bool isInitialized;
     private string tempData;
@@ -141,7 +141,7 @@ public class InventoryManager : MonoBehaviour
 
         // We load the cloud configuration and create a local version. If the cloud request fails.
         // We use the last saved local configuration :-(
-        yield return LoadInfo(INVENTORY_CONFIG_URL,
+        yield return LoadInfo(inventoryConfigUrl,
                               INVENTORY_CONFIG_LOCAL_FILENAME);
 
         LoadUpgradesSavedData();
