@@ -57,6 +57,7 @@ public class HorizontalViewControlls : MonoBehaviour
         // item this divides by zero.
         elementsOffset = 1f / (itemsCount - 1);
         scrollRect.horizontalNormalizedPosition = 0;
+        currentPage = 1;
         UpdatePageCounter(0);
     }
 
