@@ -20,7 +20,6 @@ namespace UnityEngine
         internal MonoBehaviour owner;
         internal object waitingFor;
         internal float secondsLeft;
-        internal bool done;
 
         /// <summary>
         /// Resumes the routine unless what it waits for is still pending; a yielded IEnumerator runs
@@ -29,7 +28,6 @@ namespace UnityEngine
         internal void Step()
         {
             if (waitingFor is WaitForSeconds && (secondsLeft -= Time.deltaTime) > 0.0001f) return;
-            if (waitingFor is Coroutine nested && !nested.done) return;
             if (waitingFor is AsyncOperation operation) operation.task.Wait();
 
             while (stack.Count > 0)
@@ -48,7 +46,6 @@ namespace UnityEngine
                 if (waitingFor is WaitForSeconds wait) secondsLeft = wait.seconds;
                 return;
             }
-            done = true;
             Player.coroutines.Remove(this);
         }
     }

@@ -218,7 +218,6 @@ namespace UnityEngine
     public class AsyncOperation
     {
         internal Task task;
-        public bool isDone => task.IsCompleted;
     }
 
     public static class Application
