@@ -204,12 +204,13 @@ public class InventoryManager : MonoBehaviour
         {
             System.IO.File.WriteAllText(Application.persistentDataPath + "/" + localFileName + ".json", dataJson);
         }
+        configRequest.Dispose();
 
 
         // Parse all the data into the native dictionaries.
         var config = JsonConvert.DeserializeObject<InventoryConfiguration>(dataJson);
 
-        for(int i = 0; i < config.UpgradesInfo.Count; i++)
+        for(int i = 0; config.UpgradesInfo != null && i < config.UpgradesInfo.Count; i++)
         {
             PlayerUpgradeInfo upgradeInfo = config.UpgradesInfo[i];
 
@@ -220,7 +221,7 @@ public class InventoryManager : MonoBehaviour
             }
         }
 
-        for(int i = 0; i < config.ItemsInfo.Count; i++)
+        for(int i = 0; config.ItemsInfo != null && i < config.ItemsInfo.Count; i++)
         {
             InventoryItemInfo itemInfo = config.ItemsInfo[i];
 
@@ -231,7 +232,7 @@ public class InventoryManager : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < config.BundlesInfo.Count; i++)
+        for (int i = 0; config.BundlesInfo != null && i < config.BundlesInfo.Count; i++)
         {
             BundleInfo bundleInfo = config.BundlesInfo[i];
 

@@ -13,7 +13,7 @@ public class UpgradeBarSegment : MonoBehaviour
 
     public bool IsActive {
         // The 0.8 threshold separates lit (1) from unlit (0.4) while a cross-fade is running.
-        get { return segmentTexture.color.a > 0.8f; }
+        get { return segmentTexture.canvasRenderer.GetAlpha() > 0.8f; }
     }
 
     public void Initialize(int levelNumber, int upgradeValue, string upgradeSymbol)

@@ -13,9 +13,10 @@ namespace UnityEngine.Networking
 
     public class DownloadHandlerBuffer : DownloadHandler { }
 
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         string url, method;
+        HttpClient client;
 
         public DownloadHandler downloadHandler;
         /// <summary>
@@ -40,7 +41,7 @@ namespace UnityEngine.Networking
             {
                 try
                 {
-                    using var client = new HttpClient { Timeout = timeout > 0 ? TimeSpan.FromSeconds(timeout) : Timeout.InfiniteTimeSpan };
+                    client = new HttpClient { Timeout = timeout > 0 ? TimeSpan.FromSeconds(timeout) : Timeout.InfiniteTimeSpan };
                     using var response = await client.SendAsync(new HttpRequestMessage(new HttpMethod(method), url));
                     downloadHandler.text = await response.Content.ReadAsStringAsync();
                     isError = !response.IsSuccessStatusCode;
@@ -51,5 +52,10 @@ namespace UnityEngine.Networking
                 }
             }) };
         }
+
+        /// <summary>
+        /// Releases the connection.
+        /// </summary>
+        public void Dispose() => client?.Dispose();
     }
 }

@@ -258,6 +258,7 @@ namespace UnityEngine
         {
             if (value != null && map.TryGetValue(value, out var mapped)) return mapped;
             if (value is Events.UnityEvent) return new Events.UnityEvent();
+            if (value is CanvasRenderer renderer) return new CanvasRenderer { alpha = renderer.alpha };
             if (value is IList list && !(value is Array))
             {
                 var copy = (IList)Activator.CreateInstance(value.GetType());
@@ -342,7 +343,7 @@ namespace UnityEngine
                     screen.Append(component switch
                     {
                         Text text => " \"" + text.text + "\"",
-                        Image image => " image=" + image.sprite?.name + Invariant($" alpha={image.color.a:0.##}"),
+                        Image image => " image=" + image.sprite?.name + Invariant($" alpha={image.color.a * image.canvasRenderer.GetAlpha():0.##}"),
                         Slider slider => Invariant($" slider={slider.value:0.##}/{slider.maxValue:0.##}"),
                         Button button => button.interactable ? " [button]" : " [button off]",
                         ScrollRect rect => Invariant($" scroll=({rect.horizontalNormalizedPosition:0.##}, {rect.verticalNormalizedPosition:0.##})"),

@@ -1,5 +1,6 @@
 // Stand-in for Unity UI (UnityEngine.UI, UnityEngine.Events, UnityEngine.EventSystems): the fields
-// that the scripts set and read; CrossFadeAlpha fades color.a, a drag moves the scroll position.
+// that the scripts set and read; CrossFadeAlpha fades the canvas renderer's alpha, not color.a, as in
+// Unity; a drag moves the scroll position.
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
@@ -31,19 +32,33 @@ namespace UnityEngine.EventSystems
     }
 }
 
+namespace UnityEngine
+{
+    /// <summary>
+    /// The alpha that a Graphic is drawn with on top of color.a.
+    /// </summary>
+    public class CanvasRenderer
+    {
+        internal float alpha = 1;
+
+        public float GetAlpha() => alpha;
+    }
+}
+
 namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour
     {
         public Color color = Color.white;
+        public CanvasRenderer canvasRenderer { get; private set; } = new CanvasRenderer();
 
         /// <summary>
-        /// Fades color.a to alpha over the duration; 0 sets it at once.
+        /// Fades the canvas renderer's alpha to alpha over the duration; 0 sets it at once.
         /// </summary>
         public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
         {
-            if (duration <= 0) color.a = alpha;
-            else DOTween.To(() => color.a, value => color.a = value, alpha, duration).SetEase(Ease.Linear).SetUpdate(ignoreTimeScale);
+            if (duration <= 0) canvasRenderer.alpha = alpha;
+            else DOTween.To(() => canvasRenderer.alpha, value => canvasRenderer.alpha = value, alpha, duration).SetEase(Ease.Linear).SetUpdate(ignoreTimeScale);
         }
     }
 

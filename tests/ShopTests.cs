@@ -63,8 +63,8 @@ public class ShopTests
         Assert.Equal("120", Game.Text(Game.Row + "/LevelUp/Price"));
         Assert.Equal("1800", Game.Text(Game.Row + "/MaxLevelUp/Price"));
         Assert.Equal("Damage", Game.Text(Game.Row + "[1]/Title"));
-        Assert.Equal(1f, Game.Get<Image>(Game.Row + "/Bar/Segment1").color.a);
-        Assert.Equal(0.4f, Game.Get<Image>(Game.Row + "/Bar/Segment2").color.a);
+        Assert.Equal(1f, Game.Get<Image>(Game.Row + "/Bar/Segment1").canvasRenderer.GetAlpha());
+        Assert.Equal(0.4f, Game.Get<Image>(Game.Row + "/Bar/Segment2").canvasRenderer.GetAlpha());
 
         Player.Click(Game.Row + "/LevelUp");
         Player.Wait(0.7f);
@@ -73,7 +73,7 @@ public class ShopTests
         Assert.Equal("+25", Game.Text(Game.Row + "/Value"));
         Assert.Equal("240", Game.Text(Game.Row + "/LevelUp/Price"));
         Assert.Equal("1680", Game.Text(Game.Row + "/MaxLevelUp/Price"));
-        Assert.Equal(1f, Game.Get<Image>(Game.Row + "/Bar/Segment2").color.a, 3);
+        Assert.Equal(1f, Game.Get<Image>(Game.Row + "/Bar/Segment2").canvasRenderer.GetAlpha(), 3);
         var saved = JsonConvert.DeserializeObject<List<PlayerUpgradeData>>(PlayerPrefs.GetString("inventory-config"));
         Assert.Equal(2, saved.Find(data => data.UpgradeId == "health").CurrentUpgradeLevel);
         Assert.False(Game.Active(Game.Row + "/FullyUpgraded"));

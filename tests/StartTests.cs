@@ -67,6 +67,8 @@ public class StartTests
         PlayerPrefs.SetString("inventory-config", JsonConvert.SerializeObject(new[] { new PlayerUpgradeData("health", level3) }));
         PlayerPrefs.SetString("items-saved-data", JsonConvert.SerializeObject(new[] { "axe" }));
         Game.Quit();
+        // The cached config leaves out the bundles list.
+        File.WriteAllText(Path.Combine(Game.DataPath, "inventory-config.json"), File.ReadAllText("Resources/inventory-config.json").Replace("\"BundlesInfo\"", "\"OtherList\""));
         Game.Start();
 
         Assert.Equal(3, InventoryManager.instance.GetPlayerUpgradeInfo("health").CurrentUpgradeLevel);
