@@ -367,8 +367,8 @@ public class InventoryManager : MonoBehaviour
 
         if (Currency < upgradeCost)
         {
-            float curCurrency = upgradeCost - Currency;
-            OnCurrencyNotEnoughtEvent?.Invoke(Mathf.FloorToInt(curCurrency));
+            float neededCurrency = upgradeCost - Currency;
+            OnCurrencyNotEnoughtEvent?.Invoke(Mathf.FloorToInt(neededCurrency));
             return;
         }
 
@@ -387,8 +387,8 @@ public class InventoryManager : MonoBehaviour
 
         if (Currency < upgradeCost)
         {
-            float curCurrency = upgradeCost - Currency;
-            OnCurrencyNotEnoughtEvent?.Invoke(Mathf.FloorToInt(curCurrency));
+            float neededCurrency = upgradeCost - Currency;
+            OnCurrencyNotEnoughtEvent?.Invoke(Mathf.FloorToInt(neededCurrency));
             return;
         }
 

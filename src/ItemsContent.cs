@@ -25,14 +25,14 @@ public class ItemsContent : MonoBehaviour, IContentHolder
 
         for (int i = 0; i < items.Count; i++)
         {
-            GameObject upgradeElementObject = Instantiate(itemElementPrefab, Vector3.zero, Quaternion.identity);
-            ItemElement element = upgradeElementObject.GetComponent<ItemElement>();
+            GameObject itemElementObject = Instantiate(itemElementPrefab, Vector3.zero, Quaternion.identity);
+            ItemElement element = itemElementObject.GetComponent<ItemElement>();
             elements.Add(element);
             element.Initialize(items[i]);
             // Parent after Instantiate and reset the scale, which the parent's scale would
             // otherwise change.
-            upgradeElementObject.transform.SetParent(this.transform);
-            upgradeElementObject.transform.localScale = Vector3.one;
+            itemElementObject.transform.SetParent(this.transform);
+            itemElementObject.transform.localScale = Vector3.one;
         }
     }
 
