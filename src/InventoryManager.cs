@@ -61,8 +61,7 @@ public class InventoryManager : MonoBehaviour
                 defaultItemId = itemsInfo[0].ItemId;
             }
 
-            string curItemId = PlayerPrefs.GetString("current-item", defaultItemId);
-            return curItemId;
+            return PlayerPrefs.GetString("current-item", defaultItemId);
         }
         set
         {
@@ -97,7 +96,6 @@ public class InventoryManager : MonoBehaviour
     [SerializeField] private string inventoryConfigUrl = "https://drive.google.com/uc?export=download&id=YOUR_FILE_ID";
     
     private bool isInitialized;
-    private string tempData;
 
     #endregion
 
