@@ -9,8 +9,6 @@ public class MoveTest : MonoBehaviour
     {
         // normal spline, but closed
         var spline = new GoSpline("rope-route", false);
-        // The comment above says closed, but the spline is created with false and closed here by
-        // closePath.
         spline.closePath();
 
         // Moves along the path over 30 seconds.

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows an upgrade's levels as segments; levels below CurrentUpgradeLevel are lit.
+/// Shows an upgrade's levels as segments; levels up to CurrentUpgradeLevel are lit.
 /// </summary>
 public class UpgradeBar : MonoBehaviour
 {
